@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class HideCanvas : MonoBehaviour
+{
+    // Update is called once per frame
+    void Update()
+    {
+        
+    }
+}
