@@ -37,7 +37,7 @@ public static class Program
     {
         Vector2 move = Axis(line, "wasd"), aim = Axis(line, "ijkl");
         var anyKey = Keyboard.current.anyKey;
-        anyKey.isPressed = anyKey.wasPressedThisFrame = line.Length > 0;
+        anyKey.wasPressedThisFrame = line.Length > 0;
         if (move.magnitude > 0) ToPlayer("OnMove", new InputAction.CallbackContext(move, true));
         if (aim.magnitude > 0) ToPlayer("OnShoot", new InputAction.CallbackContext(aim, true));
         for (int frame = 0; frame < 10; frame++)
@@ -46,7 +46,6 @@ public static class Program
             anyKey.wasPressedThisFrame = false;
             Footsteps();
         }
-        anyKey.isPressed = false;
         if (move.magnitude > 0) ToPlayer("OnMove", new InputAction.CallbackContext(new Vector2(0, 0), false));
     }
 
