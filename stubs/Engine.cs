@@ -55,8 +55,8 @@ namespace UnityEngine
             SceneManager.scenes[sceneName]();
         }
 
-        static List<MonoBehaviour> Behaviours(bool started) => objects.Where(g => g.activeSelf && !g.destroyed)
-            .SelectMany(g => g.components).OfType<MonoBehaviour>().Where(b => b.enabled && b.started == started).ToList();
+        static List<MonoBehaviour> Behaviours(bool started) =>
+            Object.FindObjectsOfType<MonoBehaviour>().Where(b => b.enabled && b.started == started).ToList();
 
         static void Each(string message)
         {

@@ -33,11 +33,11 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-        readonly HashSet<string> triggers = new HashSet<string>();
         public void SetFloat(string name, float value) => floats[name] = value;
         public float GetFloat(string name) => floats.GetValueOrDefault(name);
-        public void SetTrigger(string name) => triggers.Add(name);
-        public void ResetTrigger(string name) => triggers.Remove(name);
+        // No state machine here reads triggers.
+        public void SetTrigger(string name) { }
+        public void ResetTrigger(string name) { }
     }
 
     public class Material : Object { }

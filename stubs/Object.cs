@@ -30,7 +30,7 @@ namespace UnityEngine
         public static void Destroy(Object obj, float t = 0f) => Engine.Destroy(obj, Time.time + t);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => Engine.Copy(original, position, rotation);
         public static T[] FindObjectsOfType<T>() where T : Object =>
-            Engine.objects.Where(g => g.activeSelf && !g.destroyed).SelectMany(g => g.components).OfType<T>().ToArray();
+            Engine.objects.Where(g => g.activeSelf).SelectMany(g => g.components).OfType<T>().ToArray();
     }
 
     public class GameObject : Object
@@ -59,7 +59,7 @@ namespace UnityEngine
         public bool CompareTag(string t) => tag == t;
         public void SendMessage(string methodName, object value = null) => Engine.Send(this, methodName, value);
         public static GameObject[] FindGameObjectsWithTag(string t) =>
-            Engine.objects.Where(g => g.activeSelf && !g.destroyed && g.tag == t).ToArray();
+            Engine.objects.Where(g => g.activeSelf && g.tag == t).ToArray();
     }
 
     public class Component : Object

@@ -276,9 +276,9 @@ public class JobTests
         Keys("w");
         Assert.Contains("Too quick to capture", output.ToString());
         Assert.False(hole.IsFilled());
-        Play();
-        hole = One<GameController>().holes[1];
-        bubble = Bubble(One<GameController>(), "White", hole.transform.position);
+        game = Play();
+        hole = game.holes[1];
+        bubble = Bubble(game, "White", hole.transform.position);
         Keys("");
         bubble.transform.position += new Vector3(0, 0, 2);
         Keys("");
