@@ -19,7 +19,7 @@ public class DeathSceneManager : MonoBehaviour
     {   
         if (!canReadInput) return;
         // Check if any key/button is pressed
-        if (Keyboard.current.anyKey.wasPressedThisFrame || 
+        if (Keyboard.current != null && Keyboard.current.anyKey.wasPressedThisFrame || 
             (Gamepad.current != null && Gamepad.current.allControls.Any(control => control.IsPressed())))
         {
             // Load the game scene

@@ -70,9 +70,9 @@ public class GameController : MonoBehaviour
 
         // Kill all existing enemies
         
-        StartCoroutine(KillEnemies());
+        yield return KillEnemies();
         // Explode all existing bubbles
-        StartCoroutine(ExplodeAllBubbles());
+        yield return ExplodeAllBubbles();
         
         // Optionally healing
         StartCoroutine(HealPlayer());
@@ -215,6 +215,7 @@ public class GameController : MonoBehaviour
         GameObject[] enemies = GameObject.FindGameObjectsWithTag("Enemy"); 
         foreach (GameObject enemy in enemies)
         {
+            if (enemy == null) continue; // Already killed by the player
             EnemyMelee enemyScript = enemy.GetComponent<EnemyMelee>();
             if (enemyScript != null)
             {
@@ -235,6 +236,7 @@ public class GameController : MonoBehaviour
         GameObject[] bubbles = GameObject.FindGameObjectsWithTag(bubblesColor); 
         foreach (GameObject bubble in bubbles)
         {
+            if (bubble == null) continue; // Already popped by the player
             BubbleController bubbleController = bubble.GetComponent<BubbleController>();
             if (bubbleController != null)
             {

@@ -9,7 +9,7 @@ public class HideCanvas : MonoBehaviour
     void Update()
     {
         // The first key fades the panel and removes the texts of the CanvasController beside it
-        if (hidden || !Keyboard.current.anyKey.wasPressedThisFrame) return;
+        if (hidden || Keyboard.current == null || !Keyboard.current.anyKey.wasPressedThisFrame) return;
         hidden = true;
         StartCoroutine(GetComponent<CanvasController>().FadePanelAndRemoveTexts(fadeDuration));
     }

@@ -108,7 +108,7 @@ public class HoleController : MonoBehaviour
         }
     }
 
-    void OnTriggerEnter(Collider other)
+    void OnTriggerStay(Collider other)
     {       
         // Ignore new bubbles if hole is full
         if (IsFilled())

@@ -16,7 +16,7 @@ public class SmoothCamera : MonoBehaviour
     public float shakeDuration = 0.5f;    // Duration of the shake
     public float shakeMagnitude = 0.2f;   // Magnitude of the shake
 
-    private Vector3 originalPosition;     // Original camera position
+    private Vector3 originalPosition;     // Camera position before wave and shake
     private Vector3 targetPosition;      // Target position for smooth follow
     private float waveTimer = 0f;         // Timer for wave effect
     private float currentShakeTime = 0f; // Current remaining shake duration
@@ -44,10 +44,11 @@ public class SmoothCamera : MonoBehaviour
 
         // Interpolate camera position towards target position
         Vector3 newCameraPosition = Vector3.Lerp(
-            transform.position,
+            originalPosition,
             targetPosition,
             followSpeed * Time.deltaTime
         );
+        originalPosition = newCameraPosition;
 
         // Apply wave effect
         newCameraPosition.y += waveOffset;

@@ -17,7 +17,7 @@ public class WinSceneController : MonoBehaviour
     {
         if (!canReadInput) return;
 
-        bool inputDetected = Keyboard.current.anyKey.wasPressedThisFrame ||
+        bool inputDetected = Keyboard.current != null && Keyboard.current.anyKey.wasPressedThisFrame ||
            Gamepad.current != null && Gamepad.current.allControls.Any(control => control.IsPressed());
 
         if (inputDetected)

@@ -28,6 +28,7 @@ public static class Program
     public static void Start()
     {
         Keyboard.current = new Keyboard();
+        Gamepad.current = null;
         Scenes.Register();
         Engine.Open("IntroScreen");
     }

@@ -55,11 +55,16 @@ namespace UnityEngine
             components.Add(component);
             return component;
         }
-        public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
+        public T GetComponent<T>() => destroyed ? throw new MissingReferenceException(name + " has been destroyed") : components.OfType<T>().FirstOrDefault();
         public bool CompareTag(string t) => tag == t;
         public void SendMessage(string methodName, object value = null) => Engine.Send(this, methodName, value);
         public static GameObject[] FindGameObjectsWithTag(string t) =>
             Engine.objects.Where(g => g.activeSelf && g.tag == t).ToArray();
+    }
+
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string message) : base(message) { }
     }
 
     public class Component : Object

@@ -81,9 +81,13 @@ namespace UnityEngine
                 bool was = contacts.Contains((a, b));
                 if (a.isTrigger || b.isTrigger)
                 {
-                    if (was) continue;
-                    Engine.Send(a.gameObject, "OnTriggerEnter", b);
-                    Engine.Send(b.gameObject, "OnTriggerEnter", a);
+                    if (!was)
+                    {
+                        Engine.Send(a.gameObject, "OnTriggerEnter", b);
+                        Engine.Send(b.gameObject, "OnTriggerEnter", a);
+                    }
+                    Engine.Send(a.gameObject, "OnTriggerStay", b);
+                    Engine.Send(b.gameObject, "OnTriggerStay", a);
                 }
                 else
                 {

@@ -57,9 +57,22 @@ public class JobTests
     [InlineData("IntroScreen", "TestScene")]
     [InlineData("DeathScreen", "TestScene")]
     [InlineData("WinScreen", "IntroScreen")]
-    public void AKeyHalfASecondAfterTheScreenOpensLoadsTheNextSceneAndAnEarlierOneIsIgnored(string screen, string next)
+    [InlineData("IntroScreen", "TestScene", true)]
+    [InlineData("DeathScreen", "TestScene", true)]
+    [InlineData("WinScreen", "IntroScreen", true)]
+    public void AKeyHalfASecondAfterTheScreenOpensLoadsTheNextSceneAndAnEarlierOneIsIgnored(string screen, string next, bool gamepadOnly = false)
     {
         Engine.Open(screen);
+        if (gamepadOnly)
+        {
+            Keyboard.current = null;
+            Gamepad.current = new Gamepad { allControls = new[] { new InputControl { isPressed = true } } };
+            for (int frame = 0; frame < 40 && Scene == screen; frame++) Engine.Frame();
+            Engine.Frame();
+            Assert.Equal(next, Scene);
+            Assert.DoesNotContain("Error", output.ToString());
+            return;
+        }
         Keys("x");
         Assert.Equal(screen, Scene);
         Keys("", "", "x");
@@ -95,10 +108,16 @@ public class JobTests
     {
         var game = Play();
         Assert.Equal(new[] { "White", "White", "White" }, game.holes.Select(Wanted));
-        Wait(1.6f);
+        game.spawnRate = 0.52f;
+        game.spawnRandom = 0;
+        Wait(2);
         game.player.GetComponent<Health>().health = 10;
         foreach (var hole in game.holes) Bubble(game, "White", hole.transform.position);
-        Wait(1);
+        Engine.Frame();
+        Object.FindObjectsOfType<EnemyMelee>()[1].Hit(); // the player shoots an enemy the cleanup has found
+        Wait(0.6f);
+        Object.FindObjectsOfType<BubbleController>().Last().Hit(); // and a bubble it has found
+        Wait(1.6f);
         Assert.Equal(2, game.level);
         Assert.Equal(2, game.lights.Count(l => l.activeSelf));
         Assert.Equal(new[] { "Orange", "White", "Orange" }, game.holes.Select(Wanted));
@@ -267,7 +286,7 @@ public class JobTests
     }
 
     [Fact]
-    public void ABubblePushedFastIsSlowedNotCapturedAndOneThatLeavesFreesTheHole()
+    public void ABubblePushedFastIsSlowedThenCapturedAndOneThatLeavesFreesTheHole()
     {
         var game = Play();
         var hole = game.holes[1];
@@ -275,7 +294,8 @@ public class JobTests
         var bubble = Bubble(game, "White", hole.transform.position + new Vector3(0, 0, -1.1f));
         Keys("w");
         Assert.Contains("Too quick to capture", output.ToString());
-        Assert.False(hole.IsFilled());
+        Keys("");
+        Assert.Equal(bubble, hole.fillingBubble);
         game = Play();
         hole = game.holes[1];
         bubble = Bubble(game, "White", hole.transform.position);
@@ -294,6 +314,13 @@ public class JobTests
         camera.Shake();
         Keys("");
         Assert.NotEqual(0, camera.transform.position.x);
+        camera.Shake(5, 1);
+        for (int frame = 0; frame < 250; frame++)
+        {
+            Engine.Frame();
+            var target = game.player.position * camera.followReduction + camera.followOffset;
+            Assert.True((camera.transform.position - target).magnitude < 1.5f);
+        }
         game = Play();
         camera = One<SmoothCamera>();
         game.player.position = new Vector3(10, 0.5f, 0);
