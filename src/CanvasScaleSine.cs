@@ -5,10 +5,10 @@ public class CanvasScaleSine : MonoBehaviour
     public float timePeriod = 2f;
     public float height = 30f;
     float timeSinceStart;
-    private Vector3 pivot;
+    private Vector3 initialScale;
     private void Start()
     {
-        pivot = transform.localScale;
+        initialScale = transform.localScale;
         height = height/2;
 
         timeSinceStart = 3*timePeriod/4;
@@ -16,12 +16,9 @@ public class CanvasScaleSine : MonoBehaviour
 
     void Update()
     {
-        float zScale = transform.localScale.x;
-        zScale = pivot.y + height + (height * Mathf.Sin( ( 2 * Mathf.PI /timePeriod) * timeSinceStart ) );
+        float uniformScale = initialScale.y + height + (height * Mathf.Sin( ( 2 * Mathf.PI /timePeriod) * timeSinceStart ) );
         timeSinceStart += Time.deltaTime;
 
-        Vector3 scale = new Vector3(zScale, zScale, zScale);
-
-        transform.localScale = scale;
+        transform.localScale = new Vector3(uniformScale, uniformScale, uniformScale);
     }
 }
