@@ -26,7 +26,7 @@ public class Health : MonoBehaviour
         for (int i = 0; i < healthPoints.Length; i++)
         {   
             // Enable or disable heal point
-            healthPoints[i].enabled = !DisplayHealPoint(health, i);
+            healthPoints[i].enabled = !IsHealPointEmpty(health, i);
 
             // Change heal point health bar color
             if(health > 20){
@@ -41,7 +41,7 @@ public class Health : MonoBehaviour
             }
         }
     }
-    private bool DisplayHealPoint(float _health, int pointNumber)
+    private bool IsHealPointEmpty(float _health, int pointNumber)
     {   
         return ((pointNumber*10) >= _health);
     }
